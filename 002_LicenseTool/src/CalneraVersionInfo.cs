@@ -1,0 +1,16 @@
+using System.Reflection;
+
+internal static class CalneraVersionInfo {
+
+  private static string m_productVersion;
+
+  internal static string BUILD_VERSION {
+    get {
+      if (m_productVersion != null) {
+        return m_productVersion;
+      }
+      m_productVersion = System.Reflection.Assembly.GetEntryAssembly().GetCustomAttribute<System.Reflection.AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "1.0.0";
+      return m_productVersion;
+    }
+  }
+}

@@ -1,0 +1,9 @@
+namespace LicenseTool.Controls
+{
+    public enum EllipsisPlacement {
+        None,
+        Center,
+        Left,
+        Right
+    }
+}
