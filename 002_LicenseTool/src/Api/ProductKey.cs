@@ -1,0 +1,9 @@
+namespace LicenseTool.Api
+{
+    internal class ProductKey : LicenseValue
+    {
+        public ProductKey(string value) : base(value)
+        {
+        }
+    }
+}
