@@ -44,7 +44,7 @@ namespace LicenseTool {
 
     public void DoAppend(LoggingEvent loggingEvent) {
       // Output log4net log lines to the result textbox
-      m_resultTextBox.Text = loggingEvent.MessageObject.ToString() + Environment.NewLine;
+      m_resultTextBox.AppendText(loggingEvent.MessageObject.ToString() + Environment.NewLine);
     }
 
     private void Window_Closed(object sender, EventArgs e) {
@@ -68,12 +68,13 @@ namespace LicenseTool {
 
     private void m_loginButton_Click(object sender, RoutedEventArgs e) {
       ClearOutput();
-      LicenseHelper.InternalLoginWithProductKey(m_productKey);
+      m_loggedIn = LicenseHelper.InternalLoginWithProductKey(m_productKey);
       updateButtonEnablements();
     }
     private void m_logoutButton_Click(object sender, RoutedEventArgs e) {
       ClearOutput();
       LicenseHelperEx.Logout();
+      m_loggedIn = false;
       updateButtonEnablements();
     }
 

@@ -74,12 +74,14 @@ namespace LicenseTool
             }
         }
 
+        private Visibility m_showLog = Visibility.Hidden;
+
         public Visibility ShowLog
         {
-            get { return m_visible; }
+            get { return m_showLog; }
             private set
             {
-                m_visible = value;
+                m_showLog = value;
                 OnPropertyChanged("ShowLog");
             }
         }

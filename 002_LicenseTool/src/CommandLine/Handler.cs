@@ -1,15 +1,16 @@
 /*
- * Runs the console mode. Run parses the arguments into switch objects, then shows help, activates
- * with a product key, or updates a license and returns true; it returns false when no action
- * matched. Before printing, it attaches to the parent process's console through Kernel32. The
- * checks run in a fixed order, so help wins over the other actions and activation wins over
- * update.
+ * Runs the console mode. Run parses the arguments into switch objects, then shows help, opens the
+ * advanced view as a dialog, activates with a product key, or updates a license and returns true;
+ * it returns false when no action matched. Before printing, it attaches to the parent process's
+ * console through Kernel32. The checks run in a fixed order, so help wins over the other actions,
+ * the advanced view over activation, and activation over update.
  */
 using System;
 using LicenseTool.Api;
 
 namespace LicenseTool.CommandLine
 {
+    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
     class Handler
@@ -55,6 +56,12 @@ namespace LicenseTool.CommandLine
                 return true;
             }
 
+            if (advanced.Specified)
+            {
+                ShowAdvancedWindow();
+                return true;
+            }
+
             // Both switches must be given. If -productkey comes last with nothing after it, Value
             // stays null and is still passed to ProductKey.
             if (live.Specified & activate.Specified)
@@ -78,6 +85,14 @@ namespace LicenseTool.CommandLine
             }
 
             return false;
+        }
+
+        // Apart from Run and never inlined into it, so that Run loads no desktop assembly unless
+        // -advanced is given.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ShowAdvancedWindow()
+        {
+            new AdvancedWindow().ShowDialog();
         }
 
         private static void AttachConsole()
