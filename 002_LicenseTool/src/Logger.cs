@@ -1,5 +1,10 @@
+using System;
+using System.IO;
 using System.Runtime.CompilerServices;
 using log4net;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Layout;
 
 namespace LicenseTool
 {
@@ -8,6 +13,22 @@ namespace LicenseTool
     {
         private readonly static ILog s_log
                 = LogManager.GetLogger("LicenseTool");
+
+        // Both programs log to calnera-license.log in LocalApplicationData, which their "Show log
+        // file" opens, and to the console, which the command line attaches.
+        static Logger()
+        {
+            var layout = new PatternLayout("%date %-5level %message%newline%exception");
+            var file = new FileAppender
+            {
+                File = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log"),
+                Layout = layout
+            };
+            file.ActivateOptions();
+            var console = new ConsoleAppender { Layout = layout };
+            console.ActivateOptions();
+            BasicConfigurator.Configure(LogManager.GetRepository(typeof(Logger).Assembly), file, console);
+        }
 
         public static void Error(string message, System.Exception ex, [CallerMemberName] string caller = "")
         {
