@@ -14,7 +14,7 @@ namespace LicenseTool
     {
         const string FINGERPRINT_SUFFIX = "_Fingerprint.c2v";
 
-        public static string GetManualActivationFingerprintFile(bool saveAs, string fileName = null)
+        public static string GetManualActivationFingerprintFile(bool saveAs = false, string fileName = null)
         {
             fileName = saveAs ? Environment.MachineName + FINGERPRINT_SUFFIX : null;
             return GetFileFromFileDialog(saveAs, "Fingerprint Files (*.c2v)|*.c2v|All Files (*.*)|*", fileName);

@@ -1,3 +1,7 @@
+/*
+ * Static logging entry points for errors, information and warnings; the compiler fills caller with
+ * the calling member's name via CallerMemberName unless a value is passed.
+ */
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
