@@ -3,8 +3,6 @@
  * runtime stand-in reads (the driver counts as installed while it exists), and a work folder
  * beside it for the files that the test writes and reads.
  */
-using LicenseTool;
-
 namespace LicenseTool.Tests
 {
     [CollectionDefinition(Name)]
