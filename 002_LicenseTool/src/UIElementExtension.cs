@@ -45,7 +45,10 @@ namespace LicenseTool
             {
                 onSuccess?.Invoke();
             }
-            catch { }
+            catch (Exception e)
+            {
+                ShowError(element, e.Message, null);
+            }
         }
 
         public static async void RunAsync<T>(this UIElement element, Func<Task<T>> func, Action<T> onSuccess)
@@ -71,7 +74,10 @@ namespace LicenseTool
             {
                 onSuccess?.Invoke(result);
             }
-            catch { }
+            catch (Exception e)
+            {
+                ShowError(element, e.Message, null);
+            }
         }
 
         public static void RunWithCheckDriver(this UIElement element, Action action)

@@ -16,7 +16,11 @@ namespace LicenseTool
         }
 
         #region Singleton
-        private static UIFeedbackHandler m_instance = new UIFeedbackHandler();
+        private static UIFeedbackHandler m_instance;
+        static UIFeedbackHandler()
+        {
+            m_instance = new UIFeedbackHandler();
+        }
         public static UIFeedbackHandler Instance
         {
             get { return m_instance; }

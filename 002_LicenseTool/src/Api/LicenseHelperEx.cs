@@ -94,8 +94,10 @@ namespace LicenseTool.Api
         {
             try
             {
-                EmsApi.Instance.Logout();
-                Logger.Info("Successfully logged out.", nameof(Logout));
+                if (EmsApi.Instance.Logout())
+                    Logger.Info("Successfully logged out.", nameof(Logout));
+                else
+                    Logger.Error("Failed to logout.", nameof(Logout));
             }
             catch (Exception e)
             {
