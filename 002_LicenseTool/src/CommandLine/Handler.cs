@@ -28,7 +28,7 @@ namespace LicenseTool.CommandLine
                 return false;
             }
 
-            var live = new Argument("-productkey", true);
+            var product = new Argument("-productkey", true);
             var license = new Argument("-licensekey", true);
             var activate = new Argument("-activate");
             var update = new Argument("-update");
@@ -36,7 +36,7 @@ namespace LicenseTool.CommandLine
             var advanced = new Argument("-advanced", false);
             var internalApi = new Argument("-internal", false);
 
-            Parser.Parse(args, live, license, activate, update, help, advanced, internalApi);
+            Parser.Parse(args, product, license, activate, update, help, advanced, internalApi);
 
             // Enabled before any action is handled, so it applies to whichever action follows.
             if (internalApi.Specified)
@@ -64,9 +64,9 @@ namespace LicenseTool.CommandLine
 
             // Both switches must be given. If -productkey comes last with nothing after it, Value
             // stays null and is still passed to ProductKey.
-            if (live.Specified & activate.Specified)
+            if (product.Specified & activate.Specified)
             {
-                var productKey = new ProductKey(live.Value);
+                var productKey = new ProductKey(product.Value);
                 AttachConsole();
                 Console.WriteLine("\ncalnera Licensing Tool\n");
                 Console.WriteLine($"activating with product key {productKey}... ");
