@@ -9,7 +9,7 @@ internal static class CalneraVersionInfo {
       if (m_productVersion != null) {
         return m_productVersion;
       }
-      m_productVersion = System.Reflection.Assembly.GetEntryAssembly().GetCustomAttribute<System.Reflection.AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "1.0.0";
+      m_productVersion = Assembly.GetEntryAssembly().GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "1.0.0";
       return m_productVersion;
     }
   }

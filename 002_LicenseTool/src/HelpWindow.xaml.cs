@@ -11,7 +11,7 @@ namespace LicenseTool {
     private HelpWindow() {
       InitializeComponent();
       try {
-        var uriFaqMd = new System.Uri("/FAQ.md", UriKind.Relative);
+        var uriFaqMd = new Uri("/FAQ.md", UriKind.Relative);
         var sri = Application.GetResourceStream(uriFaqMd);
         var markdown = string.Empty;
         using (var reader = new StreamReader(sri.Stream, Encoding.UTF8)) {

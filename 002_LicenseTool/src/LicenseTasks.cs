@@ -17,7 +17,7 @@ namespace LicenseTool
             return Task.Run(() =>
             {
                 var license = LicenseHelper.ActivateAndCreateLicense(fingerprint, productKey);
-                System.IO.File.WriteAllText(filename, license.Value);
+                File.WriteAllText(filename, license.Value);
             });
 
         }

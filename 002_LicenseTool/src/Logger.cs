@@ -34,7 +34,7 @@ namespace LicenseTool
             BasicConfigurator.Configure(LogManager.GetRepository(typeof(Logger).Assembly), file, console);
         }
 
-        public static void Error(string message, System.Exception ex, [CallerMemberName] string caller = "")
+        public static void Error(string message, Exception ex, [CallerMemberName] string caller = "")
         {
             var msg = (string.IsNullOrEmpty(caller) ? "" : caller + ": ") + message;
             s_log.Error(msg, ex);

@@ -13,7 +13,7 @@ namespace LicenseTool
     /// </summary>
     public partial class MainWindow : Window
     {
-        public MainWindow() : base()
+        public MainWindow()
         {
             this.InitializeComponent();
             Loaded += MainWindow_Loaded;
@@ -29,7 +29,7 @@ namespace LicenseTool
 
         public UIFeedbackHandler UIFeedback => UIFeedbackHandler.Instance;
 
-        void M_navigationFrame_Navigated(object sender, System.Windows.Navigation.NavigationEventArgs e)
+        void M_navigationFrame_Navigated(object sender, NavigationEventArgs e)
         {
             UIFeedback.Clear();
             if (ShowOnlineActivation)

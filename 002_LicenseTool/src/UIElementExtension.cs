@@ -87,7 +87,7 @@ namespace LicenseTool
             {
                 if (!hasDriver)
                 {
-                    var result = new InstallDriverDialog { Owner = System.Windows.Application.Current.MainWindow}.ShowDialog();
+                    var result = new InstallDriverDialog { Owner = Application.Current.MainWindow}.ShowDialog();
                     if (result == true)
                     {
                         UIFeedbackHandler.Instance.SetProgress("Installing license driver...");

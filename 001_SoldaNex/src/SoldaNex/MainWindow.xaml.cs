@@ -51,7 +51,7 @@ namespace SoldaNex
             try
             {
                 // The log path sits under the user's local application data folder.
-                string p = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
+                string p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
                 if (File.Exists(p))
                 {
                     Process.Start("notepad.exe", p);

@@ -6,6 +6,7 @@
  * asynchronously.
  */
 using System;
+using System.IO;
 using LicenseTool.Api;
 using System.Windows;
 using System.Windows.Controls;
@@ -31,13 +32,13 @@ namespace LicenseTool.Pages
             this.m_key.Focus();
         }
 
-        private void OnOpenFingerprint_Click(Object sender, RoutedEventArgs e)
+        private void OnOpenFingerprint_Click(object sender, RoutedEventArgs e)
         {
             var filename = LicenseFiles.GetManualActivationFingerprintFile();
             SetFingerprintFile(filename);
         }
 
-        private void OnSaveLicense_Click(Object sender, RoutedEventArgs e)
+        private void OnSaveLicense_Click(object sender, RoutedEventArgs e)
         {
             var filename = LicenseFiles.GetManualActivationLicenseFile(true, m_licenseFile);
             SetLicenseFile(filename);
@@ -49,8 +50,8 @@ namespace LicenseTool.Pages
             {
                 // The request name is the file name without folder or extension, so C:\req\abc.fpr
                 // gives abc; a missing or unreadable file makes ReadAllText throw.
-                var request = System.IO.Path.GetFileNameWithoutExtension(filename);
-                var content = System.IO.File.ReadAllText(filename);
+                var request = Path.GetFileNameWithoutExtension(filename);
+                var content = File.ReadAllText(filename);
                 m_fingerprint = new Fingerprint(request, content);
                 m_fingerprintTextBox.Path = filename;
             }
@@ -66,7 +67,7 @@ namespace LicenseTool.Pages
             }
         }
 
-        private void ExecuteRequestLicense(Object? parameter)
+        private void ExecuteRequestLicense(object? parameter)
         {
             UIFeedbackHandler.Instance.SetProgress("Requesting license...");
             var productKey = new ProductKey(m_key.Text);
@@ -77,11 +78,11 @@ namespace LicenseTool.Pages
                 "Use the created license file to finish the manual activation.");
         }
 
-        private bool CanExecuteRequestLicense(Object? parameter)
+        private bool CanExecuteRequestLicense(object? parameter)
         {
             return !Fingerprint.IsNullOrEmpty(m_fingerprint)
-                && !String.IsNullOrEmpty(m_licenseFile)
-                && !String.IsNullOrEmpty(m_key?.Text);
+                && !string.IsNullOrEmpty(m_licenseFile)
+                && !string.IsNullOrEmpty(m_key?.Text);
         }
     }
 }
