@@ -51,10 +51,10 @@ namespace SoldaNex
             try
             {
                 // The log path sits under the user's local application data folder.
-                string p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
-                if (File.Exists(p))
+                string logfile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
+                if (File.Exists(logfile))
                 {
-                    Process.Start("notepad.exe", p);
+                    Process.Start("notepad.exe", logfile);
                 }
             }
             catch { }

@@ -48,11 +48,11 @@ namespace LicenseTool.Pages
         {
             if (!string.IsNullOrEmpty(filename))
             {
-                // The request name is the file name without folder or extension, so C:\req\abc.fpr
+                // The fingerprint id is the file name without folder or extension, so C:\req\abc.c2v
                 // gives abc; a missing or unreadable file makes ReadAllText throw.
-                var request = Path.GetFileNameWithoutExtension(filename);
+                var fingerprintId = Path.GetFileNameWithoutExtension(filename);
                 var content = File.ReadAllText(filename);
-                m_fingerprint = new Fingerprint(request, content);
+                m_fingerprint = new Fingerprint(fingerprintId, content);
                 m_fingerprintTextBox.Path = filename;
             }
         }
