@@ -22,7 +22,7 @@ namespace LicenseTool {
     private bool m_loggedIn = false;
     private string m_recipient;
     public AdvancedWindow() {
-      // Add this LogWindowAppender to log all log4net output to this dialog
+      // Add this window as an appender to log all log4net output to this dialog
       Hierarchy hierarchy = (Hierarchy) LogManager.GetRepository();
       hierarchy.Root.AddAppender(this);
 
@@ -48,7 +48,7 @@ namespace LicenseTool {
     }
 
     private void Window_Closed(object sender, EventArgs e) {
-      // Remove LogWindowAppender -> log4net output is no longer needed
+      // Remove this window as an appender -> log4net output is no longer needed
       Hierarchy hierarchy = (Hierarchy) LogManager.GetRepository();
       hierarchy.Root.RemoveAppender(this);
     }

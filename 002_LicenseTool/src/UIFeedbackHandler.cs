@@ -6,7 +6,7 @@ using System.Windows.Media;
 namespace LicenseTool
 {
     /// <summary>
-    /// UI Feedback for lisensing pages
+    /// UI Feedback for licensing pages
     /// </summary>
     public class UIFeedbackHandler : INotifyPropertyChanged
     {
@@ -53,7 +53,7 @@ namespace LicenseTool
         private static Brush Default = new SolidColorBrush(Color.FromArgb(47, 204, 204, 204));
         private static Brush Progress = new SolidColorBrush(Color.FromArgb(47, 60, 146, 202));
         private static Brush Error = new SolidColorBrush(Color.FromArgb(47, 255, 0, 0));
-        private static Brush Confirm = new SolidColorBrush(Color.FromArgb(47, 00, 255, 0));
+        private static Brush Confirm = new SolidColorBrush(Color.FromArgb(47, 0, 255, 0));
 
         private Brush m_background;
         public Brush Background
