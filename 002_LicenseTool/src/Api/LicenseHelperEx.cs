@@ -27,7 +27,6 @@ namespace LicenseTool.Api
             {
                 var result = XElement.Parse(productKeyInfoXml).Descendants("AID")
                     .Select(i => (string)i.Attribute("protectionKeyId"))
-                    .ToArray()
                     .Intersect(licenseKeysOnStick)
                     .ToArray();
 
