@@ -12,9 +12,9 @@ namespace LicenseTool {
       InitializeComponent();
       try {
         var uriFaqMd = new Uri("/FAQ.md", UriKind.Relative);
-        var sri = Application.GetResourceStream(uriFaqMd);
+        var resource = Application.GetResourceStream(uriFaqMd);
         var markdown = string.Empty;
-        using (var reader = new StreamReader(sri.Stream, Encoding.UTF8)) {
+        using (var reader = new StreamReader(resource.Stream, Encoding.UTF8)) {
           markdown = reader.ReadToEnd();
         }
         m_viewer.Markdown = markdown;
