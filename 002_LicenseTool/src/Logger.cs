@@ -18,14 +18,17 @@ namespace LicenseTool
         private readonly static ILog s_log
                 = LogManager.GetLogger("LicenseTool");
 
-        // Both programs log to calnera-license.log in LocalApplicationData, which their "Show log
-        // file" opens, and to the console, which the command line attaches.
+        // The log file of both programs, which their "Show log file" opens.
+        public static string LogFile { get; } =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
+
+        // Both programs log to LogFile and to the console, which the command line attaches.
         static Logger()
         {
             var layout = new PatternLayout("%date %-5level %message%newline%exception");
             var file = new FileAppender
             {
-                File = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log"),
+                File = LogFile,
                 Layout = layout
             };
             file.ActivateOptions();

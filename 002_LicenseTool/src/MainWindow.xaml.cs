@@ -51,7 +51,7 @@ namespace LicenseTool
         {
             try
             {
-                var logfile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
+                var logfile = Logger.LogFile;
                 if (File.Exists(logfile))
                 {
                     Process.Start("notepad.exe", logfile);

@@ -51,7 +51,7 @@ namespace SoldaNex
             try
             {
                 // The log path sits under the user's local application data folder.
-                string logfile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "calnera-license.log");
+                string logfile = Logger.LogFile;
                 if (File.Exists(logfile))
                 {
                     Process.Start("notepad.exe", logfile);
